@@ -205,8 +205,9 @@ public sealed class OutsideServices
     private object ConfirmRawanna(JToken payload)
     {
         var number = Field(payload["Data"]?.FirstOrDefault(), "rawannaNo");
+        // A number never issued is refused with its status and royalty left empty.
         if (!_rawannas.TryGetValue(number, out var rawanna))
-            return Refused($"Rawanna {number} was not issued.");
+            return new { Status = 301, MessageDiscription = $"Rawanna {number} was not issued.", rawannaStatusDetail = new { status = "", briviLinNo = number, Royaltyamount = "" } };
         if (rawanna.Confirmed)
             return Refused($"Rawanna {number} is already confirmed.");
         _rawannas[number] = (rawanna.Royalty, true);

@@ -13,10 +13,10 @@ namespace ExternalApiService.RenriTecService;
 public class DirectConfirmService(IConfiguration configuration) : IDirectConfirmService
 {
     /// <summary>
-    /// Shared by every instance and overwritten on each call, so concurrent calls with different
-    /// base URLs can each set it; each method reads its own url local after the write.
+    /// Set on each call from the activation model's base URL; kept per instance, so calls on
+    /// other instances cannot overwrite it between the write and the read.
     /// </summary>
-    private static string? _renriTecUrl;
+    private string? _renriTecUrl;
 
     /// <summary>
     /// Serializes the payload, encrypts it with encKey and devKey, posts it as a form and returns
@@ -61,9 +61,10 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                         return null;
 
                     // Collapses doubled quotes around a value into single quotes, e.g. ""ABC""
-                    // becomes "ABC". The match is lazy, so each pair is handled separately.
+                    // becomes "ABC". The match is lazy, so each pair is handled separately, and an
+                    // empty value "" followed by a separator or space is not taken as an opening.
                     vehicleDetail = Regex.Replace(
-                        DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(.*?)\"\"", "\"$1\"");
+                        DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(?![\\s,:\\]}])(.*?)\"\"", "\"$1\"");
                     return vehicleDetail;
                 }
             }
@@ -112,7 +113,7 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                         return null;
 
                     vehicleDetail = Regex.Replace(
-                        DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(.*?)\"\"", "\"$1\"");
+                        DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(?![\\s,:\\]}])(.*?)\"\"", "\"$1\"");
                     return vehicleDetail;
                 }
             }
@@ -158,7 +159,7 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                         return null;
 
                     vehicleDetail = Regex.Replace(
-                        DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(.*?)\"\"", "\"$1\"");
+                        DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(?![\\s,:\\]}])(.*?)\"\"", "\"$1\"");
                     return vehicleDetail;
                 }
             }
