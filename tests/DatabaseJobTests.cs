@@ -9,7 +9,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace evvaFen.Tests;
 
 /// <summary>
-/// The database jobs (J1–J13) through the HTTP routes, against the SQL Server stand-in.
+/// The database jobs through the HTTP routes, against the SQL Server stand-in.
 /// </summary>
 [Collection("back end")]
 public class DatabaseJobTests(BackEndFixture backEnd)
@@ -17,7 +17,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     private const string Connection = "Server=127.0.0.1,14330;Database=evvaFen;User Id=evvafen;Encrypt=False;Pooling=False;Password=";
 
     [Fact]
-    public async Task J1_J2_HostDecryptsTheConfiguredPasswordAndReadsTheTestRow()
+    public async Task HostDecryptsTheConfiguredPasswordAndReadsTheTestRow()
     {
         var configured = backEnd.Factory.Services.GetRequiredService<IConfiguration>().GetConnectionString("DefaultConnection");
         Assert.True(CryptoHelper.IsEncrypted(new SqlConnectionStringBuilder(configured).Password));
@@ -52,7 +52,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J3_FailingCallIsLoggedAndAnswered500()
+    public async Task FailingCallIsLoggedAndAnswered500()
     {
         var (status, body) = await backEnd.SendAsync("/api/weighbridge/weight", new { RFID = "E2801160600004", AccessCode = "AC-1001", C_Weight = "heavy" });
 
@@ -65,7 +65,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J4_WeighbridgesByMachineId()
+    public async Task WeighbridgesByMachineId()
     {
         var (_, body) = await backEnd.SendAsync("/api/weighbridge/by-machine", new { MachineId = "MAC-02" });
 
@@ -74,7 +74,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J5_WeighbridgeDetailsByNumberAndSsoId()
+    public async Task WeighbridgeDetailsByNumberAndSsoId()
     {
         var (_, body) = await backEnd.SendAsync("/api/weighbridge/details?ssoid=SSO.UDAIPUR", new { WeighbridgeNo = "WB1002" });
         var (_, other) = await backEnd.SendAsync("/api/weighbridge/details?ssoid=SSO.JAIPUR", new { WeighbridgeNo = "WB1002" });
@@ -86,7 +86,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J6_RfidValidationOpensATrip()
+    public async Task RfidValidationOpensATrip()
     {
         var (_, body) = await backEnd.SendAsync("/api/weighbridge/validate-rfid",
             new { RFID = "E2801160600002", VehicleNo = "RJ14GA1234", Device_Mac = "00:1B:44:11:3A:B7", AccessCode = "AC-1001" });
@@ -98,7 +98,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J7_AnprValidationRefusesAnotherVehiclesTagAndSendsTheAnprFields()
+    public async Task AnprValidationRefusesAnotherVehiclesTagAndSendsTheAnprFields()
     {
         var (_, refused) = await backEnd.SendAsync("/api/weighbridge/validate", new { RFID = "E2801160600003", VehicleNo = "RJ14GA1234", AccessCode = "AC-1002" });
         var (_, accepted) = await backEnd.SendAsync("/api/weighbridge/validate",
@@ -112,7 +112,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J8_CapturedWeightClosesTheOpenTrip()
+    public async Task CapturedWeightClosesTheOpenTrip()
     {
         var (_, opened) = await backEnd.SendAsync("/api/weighbridge/validate", new { RFID = "E2801160600004", AccessCode = "AC-1003" });
         var (_, body) = await backEnd.SendAsync("/api/weighbridge/weight", new { RFID = "E2801160600004", AccessCode = "AC-1003", C_Weight = "32.5", TripType = "2" });
@@ -124,7 +124,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J9_RfidIsRegisteredOnceAndRefusedForAnotherVehicle()
+    public async Task RfidIsRegisteredOnceAndRefusedForAnotherVehicle()
     {
         var (_, registered) = await backEnd.SendAsync("/api/weighbridge/rfid-vehicle", new { Action = "A", RFIDS = "E2801160600090", VehicleNo = "RJ14GA1234" });
         var (_, refused) = await backEnd.SendAsync("/api/weighbridge/rfid-vehicle", new { Action = "A", RFIDS = "E2801160600090", VehicleNo = "RJ27CB5678" });
@@ -134,7 +134,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J11_ExternalUrls()
+    public async Task ExternalUrls()
     {
         var (_, body) = await backEnd.SendAsync("/api/urls");
 
@@ -144,7 +144,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J12_ResetAppAnswersTheProceduresOutputFlag()
+    public async Task ResetAppAnswersTheProceduresOutputFlag()
     {
         var (_, reset) = await backEnd.SendAsync("/api/weighbridge/reset-app", new { AccessCode = "AC-1001" });
         var (_, unknown) = await backEnd.SendAsync("/api/weighbridge/reset-app", new { AccessCode = "AC-9999" });
@@ -155,7 +155,7 @@ public class DatabaseJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J13_TriggerIsStoredWithTheTidAsUid()
+    public async Task TriggerIsStoredWithTheTidAsUid()
     {
         var (_, body) = await backEnd.SendAsync("/api/weighbridge/trigger", new { TID = "TID-77", AccessCode = "AC-1002", Directional = "OUT" });
 

@@ -3,7 +3,7 @@ using System.Net;
 namespace evvaFen.Tests;
 
 /// <summary>
-/// The outside-service jobs (J10, J14–J22) through the HTTP routes, against the stand-ins.
+/// The outside-service jobs through the HTTP routes, against the stand-ins.
 /// </summary>
 [Collection("back end")]
 public class OutsideServiceJobTests(BackEndFixture backEnd)
@@ -21,7 +21,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     private string? LastSaved(string table, string column) => (string?)backEnd.Table(table).Last().GetValueOrDefault(column);
 
     [Fact]
-    public async Task J14_RawannaIsGeneratedByDmgAndSavedWithItsNumber()
+    public async Task RawannaIsGeneratedByDmgAndSavedWithItsNumber()
     {
         var (_, body) = await backEnd.SendAsync("/api/rawanna/generate", Rawanna("ML-301", "42"));
 
@@ -34,7 +34,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J15_TransitPassIsGeneratedByDmgAndSavedWithItsNumber()
+    public async Task TransitPassIsGeneratedByDmgAndSavedWithItsNumber()
     {
         var (_, body) = await backEnd.SendAsync("/api/transit-pass/generate",
             new { ssoId = "SSO.UDAIPUR", dealerEnrolId = "DLR-501", grossWeight = "20", tareWeight = "8", driverMobileNo = 9876543210, rfid = "E2801160600003", weighbridgeno = "WB1002" });
@@ -45,7 +45,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J16_IssuedRawannaIsConfirmedOnce()
+    public async Task IssuedRawannaIsConfirmedOnce()
     {
         await backEnd.SendAsync("/api/rawanna/generate", Rawanna("ML-301", "40"));
         var number = LastSaved("briviLin", "pbriviLinNo")!;
@@ -109,7 +109,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J10_J17_AnprReplyIsReturnedAndLoggedAndOldLogRowsArePurged()
+    public async Task AnprReplyIsReturnedAndLoggedAndOldLogRowsArePurged()
     {
         var (_, body) = await backEnd.SendAsync("/api/anpr/detect", new { vehicle_number = "RJ27CB5678", rfid = "E2801160600003" });
 
@@ -122,7 +122,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J18_VahaanDetailsAreReadFromXml()
+    public async Task VahaanDetailsAreReadFromXml()
     {
         var (_, body) = await backEnd.SendAsync("/api/vahaan/RJ14GA1234");
 
@@ -131,7 +131,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J19_CsmValidationIsTrueOnlyForAnActiveRegistration()
+    public async Task CsmValidationIsTrueOnlyForAnActiveRegistration()
     {
         var (_, active) = await backEnd.SendAsync("/api/vahaan/validate", new { vehicle_registration_number = "RJ14GA1234" });
         var (_, suspended) = await backEnd.SendAsync("/api/vahaan/validate", new { vehicle_registration_number = "RJ09TA4321" });
@@ -141,7 +141,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J20_CsmSavesTheTagAndCountsTheVehiclesTags()
+    public async Task CsmSavesTheTagAndCountsTheVehiclesTags()
     {
         var (_, body) = await backEnd.SendAsync("/api/vahaan/rfid", new { vehicleNo = "RJ14GA1234", rfidNumber = "E2801160600077", wbCode = "WB1001" });
 
@@ -152,7 +152,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J21_VtsWeighbridgeCheck()
+    public async Task VtsWeighbridgeCheck()
     {
         var (_, near) = await backEnd.SendAsync("/api/vts/weighbridge-check?vehicleNo=RJ14GA1234&bridgeNo=WB1001");
         var (_, far) = await backEnd.SendAsync("/api/vts/weighbridge-check?vehicleNo=RJ14GA1234&bridgeNo=WB1002");
@@ -172,7 +172,7 @@ public class OutsideServiceJobTests(BackEndFixture backEnd)
     }
 
     [Fact]
-    public async Task J22_VtsLocationValidation()
+    public async Task VtsLocationValidation()
     {
         var (_, body) = await backEnd.SendAsync("/api/vts/location", new { vehicle_no = "RJ27CB5678", area_type = "WEIGHBRIDGE", area_id = "WB1002" });
 
