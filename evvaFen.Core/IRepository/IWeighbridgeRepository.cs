@@ -17,7 +17,7 @@ namespace evvaFen.Core.IRepository
         /// <summary>
         /// Validation without the OCR and ANPR fields.
         /// </summary>
-        Task<VehicleValidationModel> RfidVehicleValidation1Async(VehicleValidParam param);
+        Task<VehicleValidationModel> RfidVehicleValidationWithoutAnprAsync(VehicleValidParam param);
 
         Task<VehicleValidationModel> RfidVehicleValidationAsync(VehicleValidParam param);
 

@@ -25,7 +25,7 @@ namespace evvaFen.Core.Repository
         /// <summary>
         /// Calls the plain validation procedure with Action "A" and no OCR or ANPR fields.
         /// </summary>
-        public async Task<VehicleValidationModel> RfidVehicleValidation1Async(VehicleValidParam param)
+        public async Task<VehicleValidationModel> RfidVehicleValidationWithoutAnprAsync(VehicleValidParam param)
         {
             try
             {
