@@ -49,7 +49,7 @@ public class AnprService : IAnprService
         {
             // All failures are rethrown with the "From ANPR_" prefix and the original as the inner
             // exception.
-            throw new InvalidOperationException("From ANPR_" + ex.Message.ToString(), ex);
+            throw new InvalidOperationException("From ANPR_" + ex.Message, ex);
         }
     }
 }

@@ -74,7 +74,7 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
             // Every failure, including HTTP, timeout and decode errors, comes out as
             // InvalidOperationException prefixed "From DOMG_", with the original kept as the inner
             // exception.
-            throw new InvalidOperationException("From DOMG_" + ex.Message.ToString(), ex);
+            throw new InvalidOperationException("From DOMG_" + ex.Message, ex);
         }
     }
 
@@ -120,7 +120,7 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
         }
         catch (Exception ex)
         {
-            throw new InvalidOperationException("From DOMG_" + ex.Message.ToString(), ex);
+            throw new InvalidOperationException("From DOMG_" + ex.Message, ex);
         }
     }
 
@@ -166,7 +166,7 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
         }
         catch (Exception ex)
         {
-            throw new InvalidOperationException("From DOMG_" + ex.Message.ToString(), ex);
+            throw new InvalidOperationException("From DOMG_" + ex.Message, ex);
         }
     }
 }

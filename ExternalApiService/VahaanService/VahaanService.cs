@@ -75,7 +75,7 @@ namespace ExternalApiService.VahaanService
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException("From Vahan_" + ex.Message.ToString(), ex);
+                throw new InvalidOperationException("From Vahan_" + ex.Message, ex);
             }
         }
 
@@ -133,7 +133,7 @@ namespace ExternalApiService.VahaanService
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException("From CSM Vahan_" + ex.Message.ToString(), ex);
+                throw new InvalidOperationException("From CSM Vahan_" + ex.Message, ex);
             }
         }
 
@@ -184,7 +184,7 @@ namespace ExternalApiService.VahaanService
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException("From SaveVehicleAndRfidDetails_" + ex.Message.ToString(), ex);
+                throw new InvalidOperationException("From SaveVehicleAndRfidDetails_" + ex.Message, ex);
             }
         }
     }

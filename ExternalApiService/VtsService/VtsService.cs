@@ -71,7 +71,7 @@ namespace ExternalApiService.VtsService
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException("From VTS_" + ex.Message.ToString(), ex);
+                throw new InvalidOperationException("From VTS_" + ex.Message, ex);
             }
         }
 
@@ -126,7 +126,7 @@ namespace ExternalApiService.VtsService
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException("From VTS_" + ex.Message.ToString(), ex);
+                throw new InvalidOperationException("From VTS_" + ex.Message, ex);
             }
         }
 

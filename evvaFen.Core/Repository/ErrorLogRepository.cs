@@ -24,10 +24,10 @@ namespace evvaFen.Core.Repository
             // A missing stack trace is stored as "", never NULL.
             var queryParameters = new DynamicParameters(new
             {
-                pErrorMsg = ex.Message.ToString(),
-                pErrorType = ex.GetType().Name.ToString(),
+                pErrorMsg = ex.Message,
+                pErrorType = ex.GetType().Name,
                 pErrorPage = Url,
-                pErrorStack = ex?.StackTrace == null ? "" : ex?.StackTrace?.ToString(),
+                pErrorStack = ex.StackTrace ?? "",
             });
             return await _dapperContext.ExecNonQueryAsync("USP_ExceptionLoggingToDataBase", queryParameters, CommandType.StoredProcedure);
         }

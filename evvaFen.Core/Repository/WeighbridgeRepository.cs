@@ -47,7 +47,7 @@ namespace evvaFen.Core.Repository
             {
                 // Throws rather than returning a default, so a null result from GetSingleAsync
                 // also surfaces here as an exception.
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
 
@@ -79,7 +79,7 @@ namespace evvaFen.Core.Repository
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
 
@@ -105,7 +105,7 @@ namespace evvaFen.Core.Repository
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
 
@@ -125,7 +125,7 @@ namespace evvaFen.Core.Repository
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
 
@@ -145,7 +145,7 @@ namespace evvaFen.Core.Repository
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
 
@@ -165,7 +165,7 @@ namespace evvaFen.Core.Repository
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
 
@@ -189,7 +189,7 @@ namespace evvaFen.Core.Repository
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
 

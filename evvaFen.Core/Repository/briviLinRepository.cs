@@ -117,7 +117,7 @@ namespace evvaFen.Core.Repository
             {
                 // The exception is wrapped to keep the original as InnerException, and its message
                 // is reused so callers see the database error text.
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
         /// <summary>
@@ -191,7 +191,7 @@ namespace evvaFen.Core.Repository
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
         /// <summary>
@@ -250,7 +250,7 @@ namespace evvaFen.Core.Repository
             }
             catch (Exception ex)
             {
-                throw new InvalidOperationException(ex.Message.ToString(), ex);
+                throw new InvalidOperationException(ex.Message, ex);
             }
         }
     }
