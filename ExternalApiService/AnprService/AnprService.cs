@@ -26,13 +26,12 @@ public class AnprService : IAnprService
             // A null model or BaseUrl gives an empty URL, which makes PostAsync throw; the error
             // is wrapped below.
             _anprUrl = urlActivationModel?.BaseUrl ?? "";
-            var url = $"{_anprUrl}";
             var payload = JsonConvert.SerializeObject(anprDetectp);
 
             using (var client = new HttpClient())
             {
                 var content = new StringContent(payload, Encoding.UTF8, "application/json");
-                var response = await client.PostAsync(url, content);
+                var response = await client.PostAsync(_anprUrl, content);
                 var responseString = await response.Content.ReadAsStringAsync();
 
                 if (string.IsNullOrEmpty(responseString)) return null;

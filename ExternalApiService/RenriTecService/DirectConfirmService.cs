@@ -26,8 +26,6 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
     {
         try
         {
-            var vehicleDetail = string.Empty;
-            var tempWeighbridgeNo = weighbridgeNo ?? "";
             // A null BaseUrl yields a relative path, which HttpClient with no base address
             // rejects; that error is rethrown below.
             _renriTecUrl = externalUrl.BaseUrl ?? "";
@@ -46,7 +44,7 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                 var form = new Dictionary<string, string>
             {
                 { "encData", encryptedPayload },
-                { "weighbridgeNo", tempWeighbridgeNo },
+                { "weighbridgeNo", weighbridgeNo ?? "" },
                 { "providerId", providerId }
             };
 
@@ -63,9 +61,8 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                     // Collapses doubled quotes around a value into single quotes, e.g. ""ABC""
                     // becomes "ABC". The match is lazy, so each pair is handled separately, and an
                     // empty value "" followed by a separator or space is not taken as an opening.
-                    vehicleDetail = Regex.Replace(
+                    return Regex.Replace(
                         DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(?![\\s,:\\]}])(.*?)\"\"", "\"$1\"");
-                    return vehicleDetail;
                 }
             }
         }
@@ -85,8 +82,6 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
     {
         try
         {
-            var vehicleDetail = string.Empty;
-            var tempWeighbridgeNo = weighbridgeNo ?? "";
             _renriTecUrl = externalUrl.BaseUrl ?? "";
             var url = _renriTecUrl + "/tp/generateConfirmTransitPass/";
 
@@ -99,7 +94,7 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                 var form = new Dictionary<string, string>
             {
                 { "encData", encryptedPayload },
-                { "weighbridgeNo", tempWeighbridgeNo },
+                { "weighbridgeNo", weighbridgeNo ?? "" },
                 { "providerId", providerId }
             };
 
@@ -112,9 +107,8 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                     if (string.IsNullOrWhiteSpace(responseString))
                         return null;
 
-                    vehicleDetail = Regex.Replace(
+                    return Regex.Replace(
                         DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(?![\\s,:\\]}])(.*?)\"\"", "\"$1\"");
-                    return vehicleDetail;
                 }
             }
         }
@@ -132,8 +126,6 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
     {
         try
         {
-            var vehicleDetail = string.Empty;
-            var tempWeighbridgeNo = weighbridgeNo ?? "";
             _renriTecUrl = externalUrl.BaseUrl ?? "";
             var url = _renriTecUrl + "/eravanna/generatbriviLin/";
 
@@ -145,7 +137,7 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                 var form = new Dictionary<string, string>
             {
                 { "encData", encryptedPayload },
-                { "weighbridgeNo", tempWeighbridgeNo },
+                { "weighbridgeNo", weighbridgeNo ?? "" },
                 { "providerId", providerId }
             };
 
@@ -158,9 +150,8 @@ public class DirectConfirmService(IConfiguration configuration) : IDirectConfirm
                     if (string.IsNullOrWhiteSpace(responseString))
                         return null;
 
-                    vehicleDetail = Regex.Replace(
+                    return Regex.Replace(
                         DMGENCODEDECODE.DMGNewDecode(responseString, encKey), "\"\"(?![\\s,:\\]}])(.*?)\"\"", "\"$1\"");
-                    return vehicleDetail;
                 }
             }
         }

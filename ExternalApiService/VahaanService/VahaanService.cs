@@ -67,9 +67,7 @@ namespace ExternalApiService.VahaanService
                     using (StringReader reader = new StringReader(xmlResponse))
                     using (XmlReader xmlReader = XmlReader.Create(reader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
                     {
-                        var responsedata = (VahaanVehicleDetailsModel)serializer.Deserialize(xmlReader);
-
-                        return responsedata;
+                        return (VahaanVehicleDetailsModel)serializer.Deserialize(xmlReader);
                     }
                 }
             }
@@ -112,7 +110,6 @@ namespace ExternalApiService.VahaanService
                     // registration. Only transport or parsing errors throw.
                     if (!response.IsSuccessStatusCode)
                     {
-                        var errorResponse = await response.Content.ReadAsStringAsync();
                         return false;
                     }
 

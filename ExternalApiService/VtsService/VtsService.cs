@@ -114,14 +114,14 @@ namespace ExternalApiService.VtsService
                         return null;
 
                     }
-                    var VehicleLocationValidationResponseModel = System.Text.Json.JsonSerializer.Deserialize<VehicleLocationValidationResponseModel>(responseString);
+                    var responseObject = JsonSerializer.Deserialize<VehicleLocationValidationResponseModel>(responseString);
 
-                    if (VehicleLocationValidationResponseModel != null)
+                    if (responseObject != null)
                     {
-                        VehicleLocationValidationResponseModel.JsonString = responseString;
+                        responseObject.JsonString = responseString;
                     }
 
-                    return VehicleLocationValidationResponseModel;
+                    return responseObject;
                 }
             }
             catch (Exception ex)
