@@ -210,9 +210,9 @@ namespace evvaFen.Core.Repository
                 var isConfirm = (responseModel?.Status == 200) ? 1 : 0;
                 string messageDis = responseModel?.MessageDiscription ?? string.Empty;
                 // The royalty amount comes from the confirmation response, not from the request.
-                string rAmtBulk = responseModel?.rawannaStatusDetail?.Royaltyamount ?? string.Empty;
+                string royaltyAmount = responseModel?.rawannaStatusDetail?.Royaltyamount ?? string.Empty;
                 string transactionType = objParam?.TransactionType ?? string.Empty;
-                briviLinResponseModel responseModel1 = new briviLinResponseModel
+                briviLinResponseModel response = new briviLinResponseModel
                 {
                     Status = "200", // Default status for success
                     Message = "Success",
@@ -222,9 +222,9 @@ namespace evvaFen.Core.Repository
                 // The request must have at least one Data item; only the first is stored.
                 if (param == null || param.Data == null || param.Data.Count == 0)
                 {
-                    responseModel1.Status = "400"; // Bad Request for no data
-                    responseModel1.Message = "No data provided";
-                    return responseModel1;
+                    response.Status = "400"; // Bad Request for no data
+                    response.Message = "No data provided";
+                    return response;
                 }
                 var queryParameters = new DynamicParameters();
                 // Action "A" selects the insert branch of the procedure.
@@ -241,7 +241,7 @@ namespace evvaFen.Core.Repository
                 queryParameters.Add("@VCH_RFID", objParam?.Rfid ?? string.Empty);
                 queryParameters.Add("@VCH_WeighbridgeNo", objParam?.WeighbridgeNo ?? string.Empty);
                 queryParameters.Add("@VCH_VehicleNo", objParam?.VehicleNo ?? string.Empty);
-                queryParameters.Add("@VCH_Royaltyamount", rAmtBulk ?? string.Empty);
+                queryParameters.Add("@VCH_Royaltyamount", royaltyAmount ?? string.Empty);
                 queryParameters.Add("@VCH_TransactionType", transactionType ?? string.Empty);
                 queryParameters.Add("@VCH_MessageDiscription", messageDis ?? string.Empty);
                 queryParameters.Add("@INT_IsConfirm", isConfirm);
