@@ -25,6 +25,6 @@ public static class DMGENCODEDECODE
         var data = Convert.FromBase64String(text.Trim());
         using var aes = Aes.Create();
         aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(encKey));
-        return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16)));
+        return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(MD5.HashSizeInBytes), data.AsSpan(0, MD5.HashSizeInBytes)));
     }
 }
